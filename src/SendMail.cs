@@ -65,6 +65,7 @@ namespace SendAutoAPITestResults
 
             SMTPuser = ConfigurationManager.AppSettings["SMTPuser"];
             SMTPpass = ConfigurationManager.AppSettings["SMTPpass"];
+            SMTPHost = ConfigurationManager.AppSettings["SMTPHost"] ?? SMTPHost;
 
 
             // In a verbatim string "\\" stays two backslashes, and Windows accepts the doubled
@@ -210,9 +211,6 @@ namespace SendAutoAPITestResults
 
             client.Host = sSMTPHost;//set SMTP server             
             client.Port = sSMTPPort;//set server port     
-            client.UseDefaultCredentials = true;
-            // Setting explicit credentials after UseDefaultCredentials replaces the default
-            // credentials with these ones.
             client.Credentials = new System.Net.NetworkCredential(sSMTPuser, sSMTPpass); // username and password
             client.DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network; //Send Mail 
             // Port 587 uses STARTTLS, which EnableSsl turns on for SmtpClient.
