@@ -43,10 +43,11 @@ class Outbox:
         return "250 Message accepted for delivery"
 
 
+# Mono finds the issuer by its name, so each certificate gets a name of its own.
 if not os.path.exists(CERT):
     os.makedirs(os.path.dirname(CERT), exist_ok=True)
     subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "365",
-                    "-subj", "/CN=localhost", "-addext", "subjectAltName=DNS:localhost",
+                    "-subj", "/CN=localhost/O=stand-in " + os.urandom(4).hex(), "-addext", "subjectAltName=DNS:localhost",
                     "-keyout", KEY, "-out", CERT], check=True, capture_output=True)
 subprocess.run(["cert-sync", "--user", CERT], check=True, capture_output=True)
 
