@@ -9,6 +9,10 @@ cd "$(dirname "$0")/.."
 exe=$PWD/src/bin/Debug/net48/SendAutoAPITestResults.exe
 drive=$(realpath "${1:-stubs/drive}")
 result=$(sed -n 's/.*key="TestResult" value="\([^"]*\)".*/\1/p' "$exe.config")
+# The sample drive's zip is made here, not kept in git.
+if [ $# -eq 0 ] && [ ! -e "$drive/$result.zip" ]; then
+  (cd "$drive" && /usr/bin/python3 -m zipfile -c "$result.zip" "$result")
+fi
 work=$(mktemp -d)
 trap 'rm -rf "$work"' EXIT
 ln -s "$drive/build_version.txt" "$work/"'c:\\build_version.txt'
