@@ -19,7 +19,7 @@ namespace SendAutoAPITestResults.Tests
             return path;
         }
 
-        static string Report(int tests, int errors, int failures, string cases)
+        internal static string Report(int tests, int errors, int failures, string cases)
         {
             return WriteFile("<testsuites><testsuite name=\"ApiSuite\" tests=\"" + tests + "\" errors=\"" + errors
                 + "\" failures=\"" + failures + "\" time=\"12.5\">" + cases + "</testsuite></testsuites>");

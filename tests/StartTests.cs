@@ -25,8 +25,7 @@ namespace SendAutoAPITestResults.Tests
             File.WriteAllText(Path.Combine(drive, "TestResult.zip"), "zip");
             if (report != null)
             {
-                File.WriteAllText(Path.Combine(drive, "TestResult", "report.xml"), "<testsuites><testsuite name=\"API Tests\" tests=\"3\" errors=\"0\" failures=\""
-                    + (report.Contains("<failure") ? 1 : 0) + "\" time=\"4\">" + report + "</testsuite></testsuites>");
+                File.Copy(report, Path.Combine(drive, "TestResult", "report.xml"));
             }
             return drive;
         }
@@ -59,8 +58,8 @@ namespace SendAutoAPITestResults.Tests
         [Fact]
         public void ResultsMail_IsFailureWithTheFailingCase_AndPassedWhenAllPass()
         {
-            string mail = Run(WriteDrive("<testcase name=\"GetUser\" time=\"1\"/><testcase name=\"ListUsers\" time=\"1\"/>"
-                + "<testcase name=\"CreateUser\" time=\"2\"><failure type=\"AssertionError\"/></testcase>"));
+            string mail = Run(WriteDrive(SendMailTests.Report(3, 0, 1, "<testcase name=\"GetUser\" time=\"1\"/><testcase name=\"ListUsers\" time=\"1\"/>"
+                + "<testcase name=\"CreateUser\" time=\"2\"><failure type=\"AssertionError\"/></testcase>")));
 
             Assert.Contains("Subject: Failure-" + Subject, mail);
             Assert.Contains(">CreateUser</td>", mail);
@@ -72,8 +71,8 @@ namespace SendAutoAPITestResults.Tests
             Assert.DoesNotContain("Secr3tDbPwd", mail);
             Assert.Contains("filename=TestResult.zip", mail);
 
-            mail = Run(WriteDrive("<testcase name=\"GetUser\" time=\"1\"/><testcase name=\"ListUsers\" time=\"1\"/>"
-                + "<testcase name=\"CreateUser\" time=\"2\"/>"));
+            mail = Run(WriteDrive(SendMailTests.Report(3, 0, 0, "<testcase name=\"GetUser\" time=\"1\"/><testcase name=\"ListUsers\" time=\"1\"/>"
+                + "<testcase name=\"CreateUser\" time=\"2\"/>")));
 
             Assert.Contains("Subject: Passed-" + Subject, mail);
             Assert.Contains("Build Status: Pass", mail);
