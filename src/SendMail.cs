@@ -153,13 +153,17 @@ namespace SendAutoAPITestResults
                 
             }
               
-            sendmail(sFrom, sFromer, sub, sBody, attachfilename, SMTPHost, SMTPPort, SMTPuser, SMTPpass);
+            // A mail that could not be sent gives a nonzero exit code, so the build sees it.
+            if (!sendmail(sFrom, sFromer, sub, sBody, attachfilename, SMTPHost, SMTPPort, SMTPuser, SMTPpass))
+            {
+                Environment.ExitCode = 1;
+            }
 
         }
         
         /// <summary>
-        /// Returns true only when the SMTP send succeeds; any exception is swallowed and gives
-        /// false. The message is disposed in every case.
+        /// Returns true only when the SMTP send succeeds; any exception is written to the error
+        /// output and gives false. The message and the client are disposed in every case.
         /// </summary>
         public static bool sendmail(string sfrom, string sfromer, string sSubject, string sBody, string AttacheFolderPath, string sSMTPHost, int sSMTPPort, string sSMTPuser, string sSMTPpass) //send mail
         {
@@ -221,13 +225,15 @@ namespace SendAutoAPITestResults
                 client.Send(oMail);            
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                Console.Error.WriteLine(ex);
                 return false;
             }
             finally
             {
                 oMail.Dispose();
+                client.Dispose();
                
             }
         }
@@ -379,8 +385,8 @@ namespace SendAutoAPITestResults
                 // Example: tests=10, errors=1, failures=2 gives PassTest 7.
                 PassTest = Convert.ToInt32(TotalTest) - Convert.ToInt32(ErrorTest) - Convert.ToInt32(FailureTest);
                 // Integer division truncates, so 7 of 10 gives 70 and 199 of 200 gives 99. When
-                // tests is 0, a DivideByZeroException is thrown.
-                PassRate = (PassTest * 100) / (Convert.ToInt32(TotalTest));
+                // tests is 0, PassRate is 0, so the mail is marked Failure.
+                PassRate = Convert.ToInt32(TotalTest) == 0 ? 0 : (PassTest * 100) / (Convert.ToInt32(TotalTest));
 
                 Console.WriteLine(FailureTest);
             }
